@@ -82,10 +82,15 @@ namespace PreUninstall.Controls
                 // Without declared RichText children, the existing inlines stay as they are.
                 if (RichTexts.Count == 0) return; //文本框没有初始化区域元素时,不往下执行
 
-                string txt = this.Text;
+                // A null Text is taken as empty, so it yields no segments.
+                string txt = this.Text ?? string.Empty;
                 // Splitting on all phrases gives the plain pieces between them. Empty pieces are
                 // dropped.
-                string[] deletes = this.Text.Split(RichTexts.Select(p => p.DecorationText).ToArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] deletes = txt.Split(RichTexts.Select(p => p.DecorationText).ToArray(), StringSplitOptions.RemoveEmptyEntries);
+                // The mask is a character that neither the text nor any phrase holds, so a masked
+                // spot is never matched again.
+                char mask = '^';
+                while (txt.Contains(mask) || RichTexts.Any(p => p.DecorationText.Contains(mask))) mask++;
                 Dictionary<int, RichText> tempDic = new Dictionary<int, RichText>();
                 foreach (RichText item in RichTexts)
                 {
@@ -111,11 +116,11 @@ namespace PreUninstall.Controls
                             item.StartIndex = index;
                             tempDic.Add(index, item);
                         }
-                        // Overwrite the match with '^' of the same length, so later indexes still
+                        // Overwrite the match with the mask of the same length, so later indexes still
                         // line up with Text and the next IndexOf finds the next occurrence. For
                         // Text "ab cd ab" and phrase "ab", the first pass finds 0 and the masked
                         // text is "^^ cd ab", so the second pass finds 6.
-                        txt = txt.Remove(index, item.Length).Insert(index, new string('^', item.DecorationText.Length));
+                        txt = txt.Remove(index, item.Length).Insert(index, new string(mask, item.DecorationText.Length));
                     }
                 }
                 if (tempDic.Count == 0) return;
@@ -134,7 +139,7 @@ namespace PreUninstall.Controls
                         rt.DecorationText = item;
                         rt.EndInit();
                         tempDic.Add(rt.StartIndex,rt);
-                        txt = txt.Remove(index, item.Length).Insert(index, new string('^', item.Length));
+                        txt = txt.Remove(index, item.Length).Insert(index, new string(mask, item.Length));
                     }
                 }
 
