@@ -16,7 +16,7 @@ namespace PreUninstall.Controls
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(RichText), new FrameworkPropertyMetadata((System.Windows.Input.ICommand)null));
 
         public static readonly DependencyProperty DecorationTextProperty = DependencyProperty.Register("DecorationText", typeof(string), typeof(RichText), new FrameworkPropertyMetadata(string.Empty,FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-            new PropertyChangedCallback(OnDecorationTextChanged),new System.Windows.CoerceValueCallback(CoerceText)));
+            new PropertyChangedCallback(OnDecorationTextChanged),new System.Windows.CoerceValueCallback(CoerceDecorationText)));
 
         public static readonly RoutedEvent ClickEvent = EventManager.RegisterRoutedEvent("Click", RoutingStrategy.Bubble, typeof(System.EventHandler<EventArgs>), typeof(RichText));
         public event RoutedEventHandler Click
@@ -101,7 +101,7 @@ namespace PreUninstall.Controls
         /// Keeps DecorationText non-null so readers need no null check; assigning null yields an
         /// empty string.
         /// </summary>
-        private static object CoerceText(DependencyObject d, object baseValue)
+        private static object CoerceDecorationText(DependencyObject d, object baseValue)
         {
             if (baseValue == null)
             {
