@@ -86,7 +86,7 @@ namespace PreUninstall.Controls
                 string txt = this.Text ?? string.Empty;
                 // Splitting on all phrases gives the plain pieces between them. Empty pieces are
                 // dropped.
-                string[] deletes = txt.Split(RichTexts.Select(p => p.DecorationText).ToArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] plainPieces = txt.Split(RichTexts.Select(p => p.DecorationText).ToArray(), StringSplitOptions.RemoveEmptyEntries);
                 // The mask is a character that neither the text nor any phrase holds, so a masked
                 // spot is never matched again.
                 char mask = '^';
@@ -125,7 +125,7 @@ namespace PreUninstall.Controls
                 }
                 if (tempDic.Count == 0) return;
 
-                foreach (string item in deletes)
+                foreach (string item in plainPieces)
                 {
                     // Each plain piece takes its first occurrence that is still unmasked, and
                     // masking it stops a repeated piece from reusing the same spot.
